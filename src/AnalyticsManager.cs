@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using SA.Analytics.Google;
 
 /// <summary>
 /// singleton object. responsible for handling analytics events
@@ -18,6 +19,7 @@ public class AnalyticsManager : PersistentLocalSingleton<AnalyticsManager>
         #if UNITY_IOS || UNITY_ANDROID
         if (Debug.isDebugBuild || Application.isEditor) { return; }
         #endif
+        AnalyticsService.Send("transaction", productId, new Dictionary<string, object>() { { "Amount", amount }, { "Currency", currency } });
     }
 
     public void SendEventHit(string customEventName, IDictionary<string, object> eventData)
@@ -25,6 +27,7 @@ public class AnalyticsManager : PersistentLocalSingleton<AnalyticsManager>
 	    #if UNITY_IOS || UNITY_ANDROID
         if (Debug.isDebugBuild || Application.isEditor) { return; }
         #endif
+        AnalyticsService.Send("event", customEventName, eventData);
     }
 
     public void changeScreen(string customEventName, IDictionary<string, object> eventData)
@@ -32,6 +35,7 @@ public class AnalyticsManager : PersistentLocalSingleton<AnalyticsManager>
         #if UNITY_IOS || UNITY_ANDROID
         if (Debug.isDebugBuild || Application.isEditor) { return; }
         #endif
+        AnalyticsService.Send("screen", customEventName, eventData);
     }
 
     public void levelEvent(string customEventName, int place = -1)

@@ -43,8 +43,8 @@ public class GameHud : CustomUnitySingleton<GameHud> {
 	public Tween counterTween;
 
 	/// <summary>
-	/// Turns the player's race position into stars: first place gives 3, third gives 1, and any
-	/// other position falls through to 0.
+	/// Turns the player's race position into stars: first place gives 3, second gives 2, third
+	/// gives 1, and any other position falls through to 0.
 	/// </summary>
 	public int finalStars 
 	{
@@ -52,7 +52,7 @@ public class GameHud : CustomUnitySingleton<GameHud> {
 		{
 			if (statistics[DataManager.Instance.currentLevel].GetCurrentCarPosition() == 1)
 				return 3;
-			else if (statistics[DataManager.Instance.currentLevelNormal].GetCurrentCarPosition() == 2)
+			else if (statistics[DataManager.Instance.currentLevel].GetCurrentCarPosition() == 2)
 				return 2;
 			else if (statistics[DataManager.Instance.currentLevel].GetCurrentCarPosition() == 3)
 				return 1;

@@ -23,6 +23,14 @@ public class GlobalAdManager : PersistentLocalSingleton<GlobalAdManager>
     /// </summary>
     internal int[] adIndexMax;
     internal int[] adIndexNumber;
+
+    /// <summary>
+    /// The frequency cap slot of each interstitial event, for showInterstitial(int, ...).
+    /// </summary>
+    public static class InterstitialEvents
+    {
+        public const int Back = 0;
+    }
 	
     protected override void CustomStart()
     {

@@ -1,0 +1,27 @@
+/// <summary>
+/// The saved profile's fields that BaseDataManager reads. Serialized to JSON by BaseDataManager.
+/// </summary>
+public class PersistentObjectBaseData
+{
+    /// <summary>
+    /// Stays empty: BaseDataManager throws away a loaded profile whose value is not empty.
+    /// </summary>
+    public string deviceUniqueIdentifier = string.Empty;
+
+    public int sessionNumber;
+
+    /// <summary>
+    /// True once the player has bought something (a spender).
+    /// </summary>
+    public bool analyticsUserType;
+
+    public bool isShowingAds;
+
+    /// <summary>
+    /// First-run values, for a profile with nothing stored.
+    /// </summary>
+    public virtual void initialize()
+    {
+        isShowingAds = true;
+    }
+}
