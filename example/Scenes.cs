@@ -27,7 +27,6 @@ static class Scenes
         Add<TransitionManager>("TransitionManager");
         Add<AnalyticsManager>("AnalyticsManager");
         Add<StoreManager>("StoreManager");
-        Add<ChartboostCustomManager>("ChartboostCustomManager");
         var ads = Add<GlobalAdManager>("GlobalAdManager");
         ads.blackScreen = Add<Image>("blackScreen", ads.gameObject, false).gameObject;
         ads.adProviderObjects = new[] { Add<UnityAdsProvider>("adProviderObjects", ads.gameObject).gameObject };
@@ -48,6 +47,7 @@ static class Scenes
         var ui = Add<UserInterface>("UserInterface");
         ui.audioListener = Add<AudioListener>("audioListener", ui.gameObject);
         Add<UnScaledTime>("UnScaledTime");
+        Add<ChartboostCustomManager>("ChartboostCustomManager");
         Add<IRDSLevelLoadVariables>("IRDSLevelLoadVariables");
         Add<IRDSPlaceCars>("IRDSPlaceCars");
         var minimap = Add<NewMinimap>("NewMinimap");
