@@ -29,8 +29,8 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static string GetString(string key, string defaultValue = "")
         {
-            if (!PlayerPrefs.HasKey(key)) return defaultValue;
-            var stored = PlayerPrefs.GetString(key).Split(':');
+            var stored = PlayerPrefs.GetString(key, null)?.Split(':');
+            if (stored == null) return defaultValue;
             byte[] data = null;
             try { data = Crypt(Convert.FromBase64String(stored[0])); }
             catch (FormatException) { }
