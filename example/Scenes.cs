@@ -93,8 +93,8 @@ static class Scenes
             car.upgradeLevels = new GameObject[2];
             return car.gameObject;
         }).ToArray();
-        // carsPerformance is read at carIndex + upgrade (+ 1 past car 0).
-        garage.carsPerformance = Enumerable.Range(0, garageCars + 2).Select(i =>
+        // carsPerformance holds one entry per car and upgrade level.
+        garage.carsPerformance = Enumerable.Range(0, garageCars * 2).Select(i =>
         {
             var car = Add<VehicleController>("CarPerformance" + i, garageObject, false);
             car.maxSpeedForward = 25f + 2f * i;

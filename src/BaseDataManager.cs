@@ -49,7 +49,7 @@ public class BaseDataManager : CustomUnitySingletonPersistent<BaseDataManager>
                     {
                         JsonConvert.PopulateObject(persistent_json_string, _persistentObject);
 
-                        if (lockToDevice && _persistentObject.deviceUniqueIdentifier != string.Empty)
+                        if (lockToDevice && _persistentObject.deviceUniqueIdentifier != SystemInfo.deviceUniqueIdentifier)
                         {
                             _persistentObject = new PersistentObjectData();
                             _persistentObject.initialize();

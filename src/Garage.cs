@@ -89,7 +89,8 @@ public  class Garage : CustomUnitySingleton<Garage>{
 		// maxCars is the last valid car index, not the count.
 		maxCars = carsArray.Length - 1;
 
-		// mUpdate runs last and resets currentUpgrade to 0.
+		// The bars and labels start at the base level; mUpdate runs last.
+		currentUpgrade = 0;
 		sUpdate ();
 		mUpdate ();
 	}
@@ -124,6 +125,7 @@ public  class Garage : CustomUnitySingleton<Garage>{
 	public void clickRight(){
 		if (carIndex < maxCars) {
 			carIndex++;
+			currentUpgrade = 0;
 			MoveCamera (new Vector3 (-carIndex * 14, 5f, 7f));
 			sUpdate ();
 			mUpdate ();
@@ -132,6 +134,7 @@ public  class Garage : CustomUnitySingleton<Garage>{
 	public void clickLeft(){
 		if (carIndex > 0) {
 			carIndex--;
+			currentUpgrade = 0;
 			MoveCamera (new Vector3 (-carIndex * 14, 5f, 7f));
 			sUpdate ();
 			mUpdate ();
@@ -257,7 +260,7 @@ public  class Garage : CustomUnitySingleton<Garage>{
 			break;
 		default:
 			Utils.setVisible (interstitialPanel, false);
-			Utils.setVisible (lockedCarPanel, false);
+			Utils.setVisible (lockedCarPanel, carIndex > defaultCars);
 			break;
 		}
 		upButton.SetActive (currentUpgrade < maxUpgrade);
@@ -381,15 +384,15 @@ public  class Garage : CustomUnitySingleton<Garage>{
 	}
 
 	public void FillBars(){
-		// The speed model comes from carsPerformance[carIndex + currentUpgrade], one further on
-		// for every car except 0, so car 2 at upgrade 1 reads index 4. The other stats use
-		// carIndex only.
-		int totalCars = carIndex + currentUpgrade;
+		// The speed model comes from carsPerformance[carIndex * (maxUpgrade + 1) + currentUpgrade],
+		// one entry per car and upgrade level, so car 2 at upgrade 1 reads index 5 when each car
+		// has two levels. The other stats use carIndex only.
+		int totalCars = carIndex * (maxUpgrade + 1) + currentUpgrade;
 		float speed;
 		if(carIndex == 0)
 			speed = carsPerformance[totalCars].GetComponent<VehicleController> ().maxSpeedForward;
 		else
-			speed = carsPerformance[totalCars + 1].GetComponent<VehicleController> ().maxSpeedForward;
+			speed = carsPerformance[totalCars].GetComponent<VehicleController> ().maxSpeedForward;
 		
 		float nos	  = carsPerformance[carIndex].GetComponent<VehicleController> ().maxSpeedReverse;
 		float maxSteer = carsPerformance [carIndex].GetComponent<VehicleController> ().maxSteerAngle;

@@ -134,15 +134,15 @@ public class GlobalAdManager : PersistentLocalSingleton<GlobalAdManager>
 			{
 				if (hasInterstitial())
 				{	
-					// The black screen covers the game from before the provider call until 0.8
-					// after the caller's onFinished has run.
-					if(blackScreen) 
-						Utils.setVisible(blackScreen, true);
-
 					foreach(GameObject child in adProviderObjects)
 					{	
 						if(child.GetComponent<AdProviderInterface>().hasInterstitial())
 						{
+							// The black screen covers the game from before the provider call until
+							// 0.8 after the caller's onFinished has run.
+							if(blackScreen) 
+								Utils.setVisible(blackScreen, true);
+
 							AnalyticsManager.Instance.SendEventHit("AdStarted_Interstitial", new Dictionary<string, object>{
 								{"Placement", adPlacement},
 								{"AdProvider", child.GetComponent<AdProviderInterface>().ToString()}

@@ -4,7 +4,8 @@
 public class PersistentObjectBaseData
 {
     /// <summary>
-    /// Stays empty: BaseDataManager throws away a loaded profile whose value is not empty.
+    /// The device that made the profile: with lockToDevice, BaseDataManager throws away a loaded
+    /// profile made on another device.
     /// </summary>
     public string deviceUniqueIdentifier = string.Empty;
 
@@ -22,6 +23,7 @@ public class PersistentObjectBaseData
     /// </summary>
     public virtual void initialize()
     {
+        deviceUniqueIdentifier = UnityEngine.SystemInfo.deviceUniqueIdentifier;
         isShowingAds = true;
     }
 }

@@ -32,6 +32,13 @@ public class AdsAndStoreTests
         Assert.False(GlobalAdManager.Instance.blackScreen.activeSelf);
         var more = game.Run("call GameHud menuClick", "wait 0.5", "call GameHud menuClick", "wait 0.5");
         Assert.Single(Regex.Matches(more, "AdStarted_Interstitial"));
+
+        // With cross-promotion on and no provider ready, no black screen is left over the game.
+        LocalDataManager.Instance.localData.enableCrosspromotionInterstitial = true;
+        UnityEngine.Advertisements.Advertisement.Initialize(null);
+        game.Run("wait 1");
+        GlobalAdManager.Instance.showInterstitial("game_to_menu");
+        Assert.False(GlobalAdManager.Instance.blackScreen.activeSelf);
     }
 
     [Fact]

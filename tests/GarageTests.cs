@@ -28,6 +28,9 @@ public class GarageTests
 
         game.Run("click downButton", "wait 1");
         Assert.Equal(0, DataManager.Instance.persistentObject.currentUpgrade);
+        // Car 2 at upgrade 0 reads carsPerformance[4]: 33 / 55.
+        game.Run("click rightButton", "wait 1");
+        Assert.Equal(33f / 55f, Garage.Instance.speedFill.transform.localScale.x, 3);
     }
 
     [Fact]
@@ -42,8 +45,11 @@ public class GarageTests
         var locked = game.Run("click rightButton", "wait 1", "show");
         Assert.Contains("lockedCarPanel: LOCKED", locked);
         Assert.DoesNotContain("interstitialPanel", locked);
+        // Car 6, past the offered cars, is locked too.
+        Assert.Contains("lockedCarPanel: LOCKED", game.Run("click rightButton", "click rightButton", "wait 1", "show"));
 
-        var levels = game.Run("click leftButton", "click leftButton", "click leftButton", "click leftButton", "wait 1", "click playButton", "wait 1", "show");
+        var levels = game.Run("click leftButton", "click leftButton", "click leftButton", "click leftButton", "click leftButton", "click leftButton",
+            "wait 1", "click playButton", "wait 1", "show");
         Assert.Contains("[PackButton(Clone)]", levels);
         Assert.Contains("[freeMoney]", game.Run("key escape", "wait 1", "show"));
     }
