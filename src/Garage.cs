@@ -388,11 +388,7 @@ public  class Garage : CustomUnitySingleton<Garage>{
 		// one entry per car and upgrade level, so car 2 at upgrade 1 reads index 5 when each car
 		// has two levels. The other stats use carIndex only.
 		int totalCars = carIndex * (maxUpgrade + 1) + currentUpgrade;
-		float speed;
-		if(carIndex == 0)
-			speed = carsPerformance[totalCars].GetComponent<VehicleController> ().maxSpeedForward;
-		else
-			speed = carsPerformance[totalCars].GetComponent<VehicleController> ().maxSpeedForward;
+		float speed = carsPerformance[totalCars].GetComponent<VehicleController> ().maxSpeedForward;
 		
 		float nos	  = carsPerformance[carIndex].GetComponent<VehicleController> ().maxSpeedReverse;
 		float maxSteer = carsPerformance [carIndex].GetComponent<VehicleController> ().maxSteerAngle;
