@@ -11,7 +11,7 @@ public class GlobalAdManager : PersistentLocalSingleton<GlobalAdManager>
 {  
 	private const bool CROSSPROMOTION = true;
 	public const string VIDEO_ZONE_ID   = "video";
-    public const string REAWRD_ZONE_ID  = "rewardedVideo";
+    public const string REWARD_ZONE_ID  = "rewardedVideo";
 
     public GameObject blackScreen;
 

@@ -4,7 +4,7 @@ using UnityEngine.Advertisements;
 
 /// <summary>
 /// Unity Ads as an ad provider: interstitials on GlobalAdManager.VIDEO_ZONE_ID and rewarded videos
-/// on GlobalAdManager.REAWRD_ZONE_ID. Starts with the game id of the AdCodes sheet.
+/// on GlobalAdManager.REWARD_ZONE_ID. Starts with the game id of the AdCodes sheet.
 /// </summary>
 public class UnityAdsProvider : MonoBehaviour, AdProviderInterface
 {
@@ -43,7 +43,7 @@ public class UnityAdsProvider : MonoBehaviour, AdProviderInterface
 
     public bool hasVideo(string adPlacement)
     {
-        return Advertisement.IsReady(GlobalAdManager.REAWRD_ZONE_ID);
+        return Advertisement.IsReady(GlobalAdManager.REWARD_ZONE_ID);
     }
 
     /// <summary>
@@ -51,7 +51,7 @@ public class UnityAdsProvider : MonoBehaviour, AdProviderInterface
     /// </summary>
     public void showVideo(string adPlacement, Action onFinished)
     {
-        Advertisement.Show(GlobalAdManager.REAWRD_ZONE_ID, new ShowOptions { resultCallback = (ShowResult result) =>
+        Advertisement.Show(GlobalAdManager.REWARD_ZONE_ID, new ShowOptions { resultCallback = (ShowResult result) =>
         {
             if (result == ShowResult.Finished)
                 onFinished();
