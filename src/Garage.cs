@@ -387,17 +387,17 @@ public  class Garage : CustomUnitySingleton<Garage>{
 		// The speed model comes from carsPerformance[carIndex * (maxUpgrade + 1) + currentUpgrade],
 		// one entry per car and upgrade level, so car 2 at upgrade 1 reads index 5 when each car
 		// has two levels. The other stats use carIndex only.
-		int totalCars = carIndex * (maxUpgrade + 1) + currentUpgrade;
-		float speed = carsPerformance[totalCars].GetComponent<VehicleController> ().maxSpeedForward;
+		int performanceIndex = carIndex * (maxUpgrade + 1) + currentUpgrade;
+		float speed = carsPerformance[performanceIndex].GetComponent<VehicleController> ().maxSpeedForward;
 		
 		float nos	  = carsPerformance[carIndex].GetComponent<VehicleController> ().maxSpeedReverse;
 		float maxSteer = carsPerformance [carIndex].GetComponent<VehicleController> ().maxSteerAngle;
-		float gripGrip = carsPerformance [carIndex].GetComponent<VehicleController> ().defaultGroundGrip;
+		float grip = carsPerformance [carIndex].GetComponent<VehicleController> ().defaultGroundGrip;
 
 		speedFill.transform.DOScaleX (speed/55, 1f);
 		nosFill.transform.DOScaleX (nos/30 , 1f);
 		// With maxSteer 35, car 1 and grip 3 the handling bar scales to (35 + 1) * 3 / 135 = 0.8.
-		handlingFill.transform.DOScaleX ((maxSteer + (float)carIndex) * gripGrip/ 135f, 1f);
+		handlingFill.transform.DOScaleX ((maxSteer + carIndex) * grip/ 135f, 1f);
 	}
 
 	DataManager dataManager
