@@ -46,7 +46,6 @@ public class AnalyticsManager : PersistentLocalSingleton<AnalyticsManager>
 
         if (place >= 0)
         {
-            string s = customEventName;
             IDictionary<string, object> d = new Dictionary<string, object>()
             {
                 { "Pack_Level", pack + "_" + level },
@@ -54,18 +53,17 @@ public class AnalyticsManager : PersistentLocalSingleton<AnalyticsManager>
                 { "Level", "_" + level },
                 { "Place", "_" + place },
             };
-            SendEventHit(s, d);
+            SendEventHit(customEventName, d);
         }
         else
         {
-            string s = customEventName;
             IDictionary<string, object> d = new Dictionary<string, object>()
             {
                 { "Pack_Level", pack + "_" + level },
                 { "Pack", "_" + pack },
                 { "Level", "_" + level },
             };
-            SendEventHit(s, d);
+            SendEventHit(customEventName, d);
         }
         #endif
     }

@@ -160,7 +160,7 @@ public class LocalDataManager : CustomUnitySingletonPersistent<LocalDataManager>
         string textValue = String.Empty;
 
         if(hasLocalizedText(key))
-            textValue = (string)localData.localizationStrings[DataManager.Instance.persistentObject.currentLanguage][key];
+            textValue = localData.localizationStrings[DataManager.Instance.persistentObject.currentLanguage][key];
         else
             Debug.LogWarning("Language Key not found!");
         

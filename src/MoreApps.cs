@@ -5,8 +5,6 @@ public class MoreApps : MonoBehaviour {
 
 
 
-	public MoreApps() {
-	}
 	// Use this for initialization
 	void Start () {
 	
