@@ -17,9 +17,9 @@ public class DataManager : BaseDataManager
     public int currentLevel;
 
     /// <summary>
-    /// The screen GameScene opens on, as a ScreenName.
+    /// The screen GameScene opens on.
     /// </summary>
-    public int defaultScreen;
+    public ScreenName defaultScreen;
 
     public new static DataManager Instance
     {

@@ -198,7 +198,7 @@ public class GameHud : CustomUnitySingleton<GameHud> {
 		currentState = GameHud.ParkingState.Init;
 		// defaultScreen is set before the scene reload so that it is in place when the scene
 		// loads.
-		dataManager.defaultScreen = 1;
+		dataManager.defaultScreen = ScreenName.Garage;
 		TransitionManager.Instance.navigateToScene ("GameScene");
 	}
 
@@ -216,7 +216,7 @@ public class GameHud : CustomUnitySingleton<GameHud> {
 
 	public void garageClick(){
 		currentState = GameHud.ParkingState.Init;
-		dataManager.defaultScreen = 1;
+		dataManager.defaultScreen = ScreenName.Garage;
 		TransitionManager.Instance.navigateToScene ("GameScene");
 	}
 	public void resetProgress(){

@@ -16,7 +16,7 @@ public class UserInterface : CustomUnitySingleton<UserInterface>
 
     void Start()
     {
-        changeScreen((ScreenName)DataManager.Instance.defaultScreen, null, null);
+        changeScreen(DataManager.Instance.defaultScreen, null, null);
     }
 
     /// <summary>

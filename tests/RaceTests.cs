@@ -96,7 +96,7 @@ public class RaceTests
         game.Run("click play", "wait 1", "click playButton", "wait 1", "click PackButton(Clone) 0", "wait 1", "click LevelButton(Clone) 1", "wait 5");
         Assert.Contains("LevelWin {Pack_Level=1_2", game.Run("car lap 3", "wait 0.5"));
         Assert.Contains("[freeMoney]", game.Run("click continue", "wait 1", "show"));
-        Assert.Equal(1, DataManager.Instance.defaultScreen);
+        Assert.Equal(ScreenName.Garage, DataManager.Instance.defaultScreen);
 
         game.Run("click playButton", "wait 1", "click PackButton(Clone) 0", "wait 1", "click LevelButton(Clone) 0", "wait 5");
         Assert.Contains("[freeMoney]", game.Run("click pause", "wait 0.5", "click garage", "wait 1", "show"));
