@@ -15,7 +15,7 @@ public static class Utils
         if (show)
         {
             go.SetActive(true);
-            go.transform.localScale.x = 0f;
+            go.transform.localScale = new Vector3(0f, go.transform.localScale.y, go.transform.localScale.z);
         }
 
         go.transform.DOScaleX(show ? 1f : 0f, tweenDuration).SetDelay(delay).OnComplete(() =>
