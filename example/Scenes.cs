@@ -13,7 +13,7 @@ using UnityEngine.UI;
 
 static class Scenes
 {
-    const int garageCars = 7, opponentsNumber = 7;
+    const int garageCars = 7, carUpgradeLevels = 2, opponentsNumber = 7;
 
     public static void Splash()
     {
@@ -90,11 +90,11 @@ static class Scenes
         garage.carsArray = Enumerable.Range(0, garageCars).Select(i =>
         {
             var car = Add<UpgradeLevel>("Car" + i, garageObject);
-            car.upgradeLevels = new GameObject[2];
+            car.upgradeLevels = new GameObject[carUpgradeLevels];
             return car.gameObject;
         }).ToArray();
         // carsPerformance holds one entry per car and upgrade level.
-        garage.carsPerformance = Enumerable.Range(0, garageCars * 2).Select(i =>
+        garage.carsPerformance = Enumerable.Range(0, garageCars * carUpgradeLevels).Select(i =>
         {
             var car = Add<VehicleController>("CarPerformance" + i, garageObject, false);
             car.maxSpeedForward = 25f + 2f * i;
